@@ -35,16 +35,26 @@ public class LocalNetworkClient : LocalNetworkWorker<IClientDelegate>
         }
         catch (Exception e)
         {
-            Logger.LogError(e, nameof(ConnectInternal));
+            Logger.LogException(e, nameof(ConnectInternal));
             connectionTask?.TrySetResult(null);
         }
 
         return null;
     }
 
+    public void SetDemoMode()
+    {
+        IsConnected = true;
+    }
+
     public void DisconnectClient()
     {
-        if (IsConnected)
+        if (IsConnected && stream == null)
+        {
+            // Demo mode has no socket to close.
+            Disconnect();
+        }
+        else if (IsConnected)
         {
             stream.Dispose();
             stream = null;
@@ -147,7 +157,7 @@ public class LocalNetworkClient : LocalNetworkWorker<IClientDelegate>
         }
         catch (Exception e)
         {
-            Logger.LogError(e, "keep alive");
+            Logger.LogException(e, "keep alive");
             Disconnect();
         }
     }

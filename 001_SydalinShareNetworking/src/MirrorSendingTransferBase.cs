@@ -11,7 +11,7 @@ namespace Sydalin.Share.Networking
             file
         }) 
         { 
-            Type = isShare ? TransferHeader.Types.TransferType.Share : TransferHeader.Types.TransferType.Mirror;
+            Type = isShare ? TransferHeader.Types.TransferType.MirrorShare : TransferHeader.Types.TransferType.Mirror;
         }
 
         protected override void FileCompleted(string filePath) { }

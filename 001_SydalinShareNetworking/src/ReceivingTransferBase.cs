@@ -20,7 +20,7 @@ namespace Sydalin.Share.Networking
             Type = TransferHeader.Types.TransferType.Default;
         }
 
-        public void ReceiveFile(string fileId, string extension, long size)
+        public virtual void ReceiveFile(string fileId, string extension, long size)
         {
             var file = Files.FirstOrDefault(file => file.Id == fileId);
             if (file == null)
@@ -33,7 +33,7 @@ namespace Sydalin.Share.Networking
             }
         }
 
-        public async Task ReceiveFileChunk(string id, byte[] data)
+        public virtual async Task ReceiveFileChunk(string id, byte[] data)
         {
             var file = Files.FirstOrDefault(f => f.Id == id);
             if (file == null) throw new Exception("No such file");
@@ -53,7 +53,7 @@ namespace Sydalin.Share.Networking
             }
         }
 
-        public void Abort()
+        public virtual void Abort()
         {
             IsCompleted = true;
             Aborted();

@@ -65,7 +65,7 @@ namespace Sydalin.Share.Model
         /// An abort raises the same OnCompleted event as success, so handlers must check the
         /// transfer's state.
         /// </summary>
-        protected override void Aborted()
+        public override void Aborted()
         {
             OnCompleted?.Invoke(this);
         }

@@ -148,6 +148,10 @@ namespace Sydalin.Share.Tools
             OnServerPauseMirroring?.Invoke();
         }
 
+        public void SendingResumed(SendingTransferBase transfer) => TransferActivated();
+
+        public void ReceivingResumed(ReceivingTransferBase transfer) => TransferActivated();
+
         public void TransferActivated()
         {
             // Set before the event so handlers see the loader screen as needed.
@@ -179,7 +183,7 @@ namespace Sydalin.Share.Tools
                 // nothing is sent.
                 if (ReceivedFilesManager.GetLastCompletedMirror() != null)
                 {
-                    await client.PauseMirror();
+                    client.PauseMirror();
                 }
             }
             catch (Exception)
@@ -204,7 +208,7 @@ namespace Sydalin.Share.Tools
         {
             try
             {
-                await client.ShareMirror();
+                client.ShareMirror();
             }
             catch
             {

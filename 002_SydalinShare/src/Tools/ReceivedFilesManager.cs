@@ -245,7 +245,7 @@ namespace Sydalin.Share.Tools
                     }
                     // The file is deleted even if no saved entry matched; a failure for one path
                     // is ignored and the rest go on.
-                    storage.DeleteFile(s);
+                    File.Delete(s);
                 }
                 catch (Exception e)
                 {
