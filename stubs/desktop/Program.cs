@@ -1,0 +1,80 @@
+// Stands in for the desktop program, which is not in this repo: listens for the phone, shows the
+// pairing text as a QR frame, and takes commands on standard input.
+using System.Net;
+using Sydalin.Share.Desktop;
+using ZXing;
+using ZXing.QrCode;
+
+if (args.Length < 2)
+{
+    Console.WriteLine("usage: PORT FOLDER [ADDRESS]");
+    return 1;
+}
+
+var port = int.Parse(args[0]);
+var folder = Path.GetFullPath(args[1]);
+var address = args.Length > 2 ? IPAddress.Parse(args[2]) : IPAddress.Loopback;
+Directory.CreateDirectory(folder);
+
+var pairing = $"{address}:{port}";
+var qr = new QRCodeWriter().encode(pairing, BarcodeFormat.QR_CODE, 300, 300);
+var frame = Path.Combine(folder, "pairing.pgm");
+using (var pgm = File.Create(frame))
+{
+    var header = System.Text.Encoding.ASCII.GetBytes($"P5\n{qr.Width} {qr.Height}\n255\n");
+    pgm.Write(header);
+    for (int y = 0; y < qr.Height; y++)
+    {
+        for (int x = 0; x < qr.Width; x++)
+        {
+            pgm.WriteByte(qr[x, y] ? (byte)0 : (byte)255);
+        }
+    }
+}
+
+var desktop = new Desktop(address, port, folder);
+desktop.ListenForever();
+Console.WriteLine($"pairing: {pairing} (QR frame: {frame})");
+Console.WriteLine("commands: send FILE..., mirror FILE, stop, quit");
+
+string line;
+while ((line = Console.ReadLine()) != null)
+{
+    var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+    if (words.Length == 0)
+    {
+        continue;
+    }
+    if (words[0] == "quit")
+    {
+        break;
+    }
+    if (!desktop.IsConnected)
+    {
+        Console.WriteLine("not connected");
+        continue;
+    }
+    try
+    {
+        switch (words[0])
+        {
+            case "send" when words.Length > 1:
+                await desktop.Send(words.Skip(1).ToArray());
+                break;
+            case "mirror" when words.Length == 2:
+                await desktop.Mirror(words[1]);
+                break;
+            case "stop":
+                await desktop.StopMirror();
+                break;
+            default:
+                Console.WriteLine("commands: send FILE..., mirror FILE, stop, quit");
+                break;
+        }
+    }
+    catch (Exception e)
+    {
+        Console.WriteLine($"failed: {e.Message}");
+    }
+}
+return 0;
