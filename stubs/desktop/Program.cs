@@ -59,13 +59,13 @@ while ((line = Console.ReadLine()) != null)
         switch (words[0])
         {
             case "send" when words.Length > 1:
-                await desktop.Send(words.Skip(1).ToArray());
+                desktop.Send(words.Skip(1).ToArray()).Wait();
                 break;
             case "mirror" when words.Length == 2:
-                await desktop.Mirror(words[1]);
+                desktop.Mirror(words[1]).Wait();
                 break;
             case "stop":
-                await desktop.StopMirror();
+                desktop.StopMirror().Wait();
                 break;
             default:
                 Console.WriteLine("commands: send FILE..., mirror FILE, stop, quit");
@@ -74,7 +74,7 @@ while ((line = Console.ReadLine()) != null)
     }
     catch (Exception e)
     {
-        Console.WriteLine($"failed: {e.Message}");
+        Console.WriteLine($"failed: {e.GetBaseException().Message}");
     }
 }
 return 0;

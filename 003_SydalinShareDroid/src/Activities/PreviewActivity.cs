@@ -28,6 +28,7 @@ using Sydalin.Share.Networking;
 using Sydalin.Share.Tools;
 
 using LocalNetworkManager = Sydalin.Share.Tools.LocalNetworkManager;
+using MirroringTransfer = Sydalin.Share.Model.MirroringTransfer;
 
 namespace Sydalin.Share.Droid.Activities
 {

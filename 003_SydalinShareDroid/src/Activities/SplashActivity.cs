@@ -1,11 +1,9 @@
 using Android.App;
 using Android.Content;
 using Android.Content.PM;
-using Android.Net.Wifi;
 using Android.OS;
 using Android.Util;
 using Android.Widget;
-using Firebase.DynamicLinks;
 using Java.Nio;
 using Java.Util;
 using Sydalin.Share.Droid.Tools;

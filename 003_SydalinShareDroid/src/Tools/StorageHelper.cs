@@ -10,7 +10,6 @@ using Android.OS;
 using Android.Webkit;
 using AndroidX.Core.Content;
 using Java.IO;
-using Java.Net;
 using Sydalin.Share.Networking;
 using File = Java.IO.File;
 using Uri = Android.Net.Uri;

@@ -6,12 +6,11 @@ using Android.Runtime;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
-using AndroidX.AppCompat.Widget;
 using Sydalin.Share.Droid;
 
 namespace Sydalin.Share.Droid.Views
 {
-    public class AllignedButton : LinearLayout
+    public partial class AllignedButton : LinearLayout
     {
         public AllignedButton(Context context) : base(context)
         {

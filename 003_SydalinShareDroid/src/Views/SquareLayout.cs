@@ -5,7 +5,6 @@ using Android.Runtime;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
-using AndroidX.AppCompat.Widget;
 using Sydalin.Share.Droid;
 
 namespace Sydalin.Share.Droid.Views
