@@ -92,24 +92,40 @@ namespace Android.App
 
         public bool IsUiThread => Thread.CurrentThread == thread;
 
-        public void Post(Action action) => queue.Add(action);
+        /// <summary>Once the device is off, what is posted to it is dropped.</summary>
+        public void Post(Action action)
+        {
+            try
+            {
+                queue.Add(action);
+            }
+            catch (InvalidOperationException) when (queue.IsAddingCompleted)
+            {
+            }
+        }
 
         /// <summary>Runs the action on the UI thread and waits until the UI thread has nothing left to do.</summary>
         public void Run(Action action)
         {
+            if (IsUiThread)
+            {
+                action();
+                return;
+            }
             var done = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
             Post(() =>
             {
                 try
                 {
                     action();
-                }
-                finally
-                {
                     done.SetResult(true);
                 }
+                catch (Exception e)
+                {
+                    done.SetException(e);
+                }
             });
-            done.Task.Wait();
+            done.Task.GetAwaiter().GetResult();
             WaitIdle();
         }
 

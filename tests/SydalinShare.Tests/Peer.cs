@@ -25,6 +25,9 @@ namespace Sydalin.Share.Tests
         public readonly TaskCompletionSource<ReceivingTransfer> Received = Helpers.Signal<ReceivingTransfer>();
         public int MirrorRequests;
 
+        /// <summary>Holds the desktop at each file header that it receives while reset.</summary>
+        public readonly ManualResetEventSlim FileHeaderGate = new ManualResetEventSlim(true);
+
         public Desktop()
         {
             Server = new LocalNetworkServer(IPAddress.Loopback, Port, "desktop-uid", "desktop.bundle", this, new Logger());
@@ -38,7 +41,7 @@ namespace Sydalin.Share.Tests
 
         public ReceivingTransferBase OnFilesReceivingStarted(string id, int fileCount, long totalSize)
         {
-            var transfer = new ReceivingTransfer(Folder, id, fileCount, totalSize);
+            var transfer = new GatedTransfer(FileHeaderGate, Folder, id, fileCount, totalSize);
             transfer.OnCompleted += t => Received.TrySetResult(t);
             return transfer;
         }
@@ -48,6 +51,19 @@ namespace Sydalin.Share.Tests
             var path = Folder + name;
             System.IO.File.WriteAllBytes(path, Helpers.Bytes(size, name.Length));
             return new SendingFile(System.IO.Path.GetFileNameWithoutExtension(name), System.IO.Path.GetExtension(name).TrimStart('.'), path, size);
+        }
+    }
+
+    public class GatedTransfer : ReceivingTransfer
+    {
+        private readonly ManualResetEventSlim gate;
+
+        public GatedTransfer(ManualResetEventSlim gate, string folder, string id, int fileCount, long totalSize) : base(folder, id, fileCount, totalSize) => this.gate = gate;
+
+        protected override string CreateFilePath(string fileId, string extension)
+        {
+            gate.Wait(2500);
+            return base.CreateFilePath(fileId, extension);
         }
     }
 

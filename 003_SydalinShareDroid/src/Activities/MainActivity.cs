@@ -38,8 +38,11 @@ namespace Sydalin.Share.Droid.Activities
         protected override void OnResume()
         {
             base.OnResume();
+            // The flag is cleared here too, since a loader that finds its transfer already done
+            // closes before it resumes.
             if (LocalNetworkManager.Instance.IsLoaderScreenNeeded || LocalNetworkManager.Instance.IsTransferActive)
             {
+                LocalNetworkManager.Instance.IsLoaderScreenNeeded = false;
                 OpenLoader();
             }
         }
