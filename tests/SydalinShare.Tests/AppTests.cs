@@ -115,10 +115,14 @@ namespace Sydalin.Share.Tests
             phone.Device.Until(() => phone.Device.Top is PreviewActivity && phone.Count("image") == 2);
             Assert.Equal("2 photos selected", phone.Text("selectedPhotos"));
 
+            phone.Desktop.FileHeaderGate.Reset();
             phone.Device.Tap("sendPhotosButton");
-            var received = phone.Desktop.Received.Task.Result;
-            Assert.True(received.IsCompleted);
+            phone.Device.Until(() => phone.Device.Top is LoaderActivity);
+            var loader = phone.Device.Top;
+            phone.Desktop.FileHeaderGate.Set();
+            Assert.True(phone.Desktop.Received.Task.Result.IsCompleted);
             phone.Device.Until(() => phone.Device.Top is MainActivity);
+            Assert.Equal("100% sent", phone.Device.Run(() => loader.FindViewById<TextView>(Droid.Resource.Id.sent).Text));
             Assert.Equal(File.ReadAllBytes(photos[0].Path), File.ReadAllBytes(phone.Desktop.Folder + "beach.jpg"));
             Assert.Equal(File.ReadAllBytes(photos[1].Path), File.ReadAllBytes(phone.Desktop.Folder + "hills.png"));
         }
