@@ -25,13 +25,11 @@ namespace Android.App
         public ScreenOrientation ScreenOrientation { get; set; }
         public LaunchMode LaunchMode { get; set; }
         public string Theme { get; set; }
-        public string Label { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
     public class ApplicationAttribute : Attribute
     {
-        public string Label { get; set; }
     }
 
     public enum Result
@@ -199,7 +197,7 @@ namespace Android.Content
         public bool HasExtra(string name) => extras.ContainsKey(name);
         public string GetStringExtra(string name) => extras.GetValueOrDefault(name) as string;
         public string[] GetStringArrayExtra(string name) => extras.GetValueOrDefault(name) as string[];
-        public object GetExtra(string name) => extras.GetValueOrDefault(name);
+        private object GetExtra(string name) => extras.GetValueOrDefault(name);
 
         public static Intent CreateChooser(Intent target, string title) => new Intent(ActionChooser).Put(ExtraIntent, target);
 
@@ -347,7 +345,7 @@ namespace Android.Content.Res
         private static readonly string Folder = System.IO.Path.Combine(AppContext.BaseDirectory, "Resources");
         private static readonly Dictionary<int, int> PlatformColors = new Dictionary<int, int> { [Android.Resource.Color.White] = unchecked((int)0xFFFFFFFF) };
 
-        public DisplayMetrics DisplayMetrics { get; } = new DisplayMetrics { DensityDpi = Device.Dpi, WidthPixels = Device.ScreenWidth, HeightPixels = Device.ScreenHeight };
+        public DisplayMetrics DisplayMetrics { get; } = new DisplayMetrics { DensityDpi = Device.Dpi };
 
         public Resources(Assembly app)
         {
@@ -459,7 +457,6 @@ namespace Android.Content.Res
         public string GetString(int index) => (string)resources.Resolve(values[index]);
         public Drawable GetDrawable(int index) => (Drawable)resources.Resolve(values[index]);
         public Color GetColor(int index, int defValue) => new Color(values[index] == null ? defValue : resources.Resolve(values[index]) is int color ? color : Resources.ParseColor(values[index]));
-        public void Recycle() { }
     }
 }
 
@@ -480,7 +477,7 @@ namespace Android.OS
 
     public static class Build
     {
-        public static string Model { get; set; } = "Stand-in Phone";
+        public static string Model { get; } = "Stand-in Phone";
     }
 }
 

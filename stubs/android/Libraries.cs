@@ -233,12 +233,7 @@ namespace AndroidX.RecyclerView.Widget
         public RecyclerView(Context context) : base(context) { }
         public RecyclerView(Context context, IAttributeSet attrs) : base(context, attrs) { }
 
-        public Adapter GetAdapter() => adapter;
-
         private Adapter adapter;
-
-        public LayoutManager GetLayoutManager() => layoutManager;
-
         private LayoutManager layoutManager;
 
         public void SetAdapter(Adapter adapter)

@@ -17,7 +17,6 @@ namespace Android.Views
     public class View : Java.Lang.Object
     {
         private ViewTreeObserver observer;
-        private IOnClickListener clickListener;
         private IOnLongClickListener longClickListener;
 
         public View(Context context) => Context = context;
@@ -46,13 +45,10 @@ namespace Android.Views
         public Android.Views.Animations.Animation Animation { get; private set; }
 
         public event EventHandler Click;
-        public event EventHandler<LongClickEventArgs> LongClick;
 
         public ViewTreeObserver ViewTreeObserver => Parent?.ViewTreeObserver ?? (observer ??= new ViewTreeObserver());
 
         internal ViewTreeObserver OwnObserver => observer;
-
-        public void SetOnClickListener(IOnClickListener listener) => clickListener = listener;
 
         public void SetOnLongClickListener(IOnLongClickListener listener) => longClickListener = listener;
 
@@ -71,26 +67,20 @@ namespace Android.Views
         /// <summary>A tap goes to the innermost view that takes clicks, as a finger's does.</summary>
         public bool PerformClick()
         {
-            if (Click == null && clickListener == null)
+            if (Click == null)
             {
                 return Parent?.PerformClick() ?? false;
             }
             if (Enabled)
             {
-                Click?.Invoke(this, EventArgs.Empty);
-                clickListener?.OnClick(this);
+                Click.Invoke(this, EventArgs.Empty);
             }
             return true;
         }
 
         public bool PerformLongClick()
         {
-            if (LongClick == null && longClickListener == null)
-            {
-                return Parent?.PerformLongClick() ?? false;
-            }
-            LongClick?.Invoke(this, new LongClickEventArgs());
-            return longClickListener?.OnLongClick(this) ?? true;
+            return longClickListener?.OnLongClick(this) ?? Parent?.PerformLongClick() ?? false;
         }
 
         public View FindViewById(int id) => Descendants().FirstOrDefault(v => v.Id == id) ?? throw new Resources.NotFoundException($"no view {Resources.IdName(id)} in {GetType().Name}");
@@ -128,11 +118,6 @@ namespace Android.Views
         public interface IOnLongClickListener
         {
             bool OnLongClick(View v);
-        }
-
-        public class LongClickEventArgs : EventArgs
-        {
-            public bool Handled { get; set; } = true;
         }
     }
 
@@ -537,7 +522,5 @@ namespace Android.Util
     public class DisplayMetrics
     {
         public int DensityDpi { get; set; }
-        public int WidthPixels { get; set; }
-        public int HeightPixels { get; set; }
     }
 }
