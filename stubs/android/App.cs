@@ -377,7 +377,12 @@ namespace Android.Content.Res
 
         public XElement Layout(int id) => XDocument.Load(System.IO.Path.Combine(Folder, "layout", Name(id, "Layout") + ".xml")).Root;
 
-        public string GetString(int id) => Regex.Replace(strings.TryGetValue(Name(id, "String"), out var text) ? text : throw new NotFoundException($"no string {Name(id, "String")}"), @"\\(.)", m => m.Groups[1].Value == "n" ? "\n" : m.Groups[1].Value);
+        public string GetString(int id)
+        {
+            var name = Name(id, "String");
+            var text = strings.TryGetValue(name, out var value) ? value : throw new NotFoundException($"no string {name}");
+            return Regex.Replace(text, @"\\(.)", m => m.Groups[1].Value == "n" ? "\n" : m.Groups[1].Value);
+        }
 
         /// <summary>Java's format: %1$d, %2$s, %d, %s and %%.</summary>
         public string GetString(int id, params object[] formatArgs)

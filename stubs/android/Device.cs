@@ -63,9 +63,8 @@ namespace Android.App
             device.thread.Start();
             device.Run(() =>
             {
-                var applicationType = app.GetTypes().FirstOrDefault(t => t.GetCustomAttribute<ApplicationAttribute>() != null);
-                device.Application = applicationType == null ? new Application(IntPtr.Zero, Runtime.JniHandleOwnership.DoNotTransfer)
-                    : (Application)Activator.CreateInstance(applicationType, IntPtr.Zero, Runtime.JniHandleOwnership.DoNotTransfer);
+                var applicationType = app.GetTypes().Single(t => t.GetCustomAttribute<ApplicationAttribute>() != null);
+                device.Application = (Application)Activator.CreateInstance(applicationType, IntPtr.Zero, Runtime.JniHandleOwnership.DoNotTransfer);
                 device.Application.OnCreate();
                 var launcher = app.GetTypes().Single(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
                 device.Launch(new Intent(device.Application, launcher), null, null);
@@ -144,15 +143,8 @@ namespace Android.App
                 var marker = new ManualResetEventSlim();
                 Post(() =>
                 {
-                    try
-                    {
-                        LayOut();
-                    }
-                    finally
-                    {
-                        idle = queue.Count == 0;
-                        marker.Set();
-                    }
+                    idle = queue.Count == 0;
+                    marker.Set();
                 });
                 marker.Wait();
             }
@@ -185,10 +177,7 @@ namespace Android.App
                 try
                 {
                     action();
-                    if (queue.Count == 0)
-                    {
-                        LayOut();
-                    }
+                    LayOut();
                 }
                 catch (Exception e)
                 {
@@ -207,7 +196,7 @@ namespace Android.App
             public override SynchronizationContext CreateCopy() => this;
         }
 
-        /// <summary>The screen is laid out at a fixed size, then its global-layout listeners run.</summary>
+        /// <summary>After each piece of UI work the screen is laid out at a fixed size, then its global-layout listeners run.</summary>
         private void LayOut()
         {
             var top = Top;
@@ -410,9 +399,12 @@ namespace Android.App
             }
         }
 
+        /// <summary>The shown views with this id name, in screen order.</summary>
+        public List<View> Shown(string id) => ShownViews().Where(v => v.Id != 0 && Resources.IdName(v.Id) == id).ToList();
+
         public View Find(string id, int index = 0)
         {
-            var views = ShownViews().Where(v => v.Id != 0 && Resources.IdName(v.Id) == id).ToList();
+            var views = Shown(id);
             if (index >= views.Count)
             {
                 throw new InvalidOperationException($"no shown view {id} [{index}] on {Top?.GetType().Name}");

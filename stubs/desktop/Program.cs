@@ -2,8 +2,6 @@
 // pairing text as a QR frame, and takes commands on standard input.
 using System.Net;
 using Sydalin.Share.Desktop;
-using ZXing;
-using ZXing.QrCode;
 
 if (args.Length < 2)
 {
@@ -17,20 +15,8 @@ var address = args.Length > 2 ? IPAddress.Parse(args[2]) : IPAddress.Loopback;
 Directory.CreateDirectory(folder);
 
 var pairing = $"{address}:{port}";
-var qr = new QRCodeWriter().encode(pairing, BarcodeFormat.QR_CODE, 300, 300);
 var frame = Path.Combine(folder, "pairing.pgm");
-using (var pgm = File.Create(frame))
-{
-    var header = System.Text.Encoding.ASCII.GetBytes($"P5\n{qr.Width} {qr.Height}\n255\n");
-    pgm.Write(header);
-    for (int y = 0; y < qr.Height; y++)
-    {
-        for (int x = 0; x < qr.Width; x++)
-        {
-            pgm.WriteByte(qr[x, y] ? (byte)0 : (byte)255);
-        }
-    }
-}
+QrFrame.Write(pairing, frame);
 
 var desktop = new Desktop(address, port, folder);
 desktop.ListenForever();

@@ -30,7 +30,7 @@ while ((line = Console.ReadLine()) != null)
             case "allow": device.AnswerPermission(true); break;
             case "deny": device.AnswerPermission(false); break;
             case "pick": device.Pick(words.Skip(1).ToArray()); break;
-            case "cancel": device.AnswerOtherApp(Result.Canceled, null); break;
+            case "cancel":
             case "return": device.AnswerOtherApp(Result.Canceled, null); break;
             case "yes": device.AnswerDialog(true); break;
             case "no": device.AnswerDialog(false); break;

@@ -18,19 +18,11 @@ namespace Sydalin.Share.Tests
         public readonly Desktop Desktop = new Desktop();
         public readonly Device Device = Device.Start(typeof(SplashActivity).Assembly);
 
+        /// <summary>The frame that the desktop program shows for this pairing text.</summary>
         public static string Qr(string text)
         {
-            var matrix = new ZXing.QrCode.QRCodeWriter().encode(text, ZXing.BarcodeFormat.QR_CODE, 240, 240);
-            var pixels = new List<byte>(System.Text.Encoding.ASCII.GetBytes($"P5\n{matrix.Width} {matrix.Height}\n255\n"));
-            for (int y = 0; y < matrix.Height; y++)
-            {
-                for (int x = 0; x < matrix.Width; x++)
-                {
-                    pixels.Add(matrix[x, y] ? (byte)0 : (byte)255);
-                }
-            }
             var path = TempFolder() + "qr.pgm";
-            File.WriteAllBytes(path, pixels.ToArray());
+            Share.Desktop.QrFrame.Write(text, path);
             return path;
         }
 
@@ -42,7 +34,7 @@ namespace Sydalin.Share.Tests
             return this;
         }
 
-        private List<Android.Views.View> Shown(string id) => Device.Run(() => Device.ShownViews().Where(v => v.Id != 0 && Device.Resources.IdName(v.Id) == id).ToList());
+        private List<Android.Views.View> Shown(string id) => Device.Run(() => Device.Shown(id));
 
         public string Text(string id, int index = 0) => (Shown(id).ElementAtOrDefault(index) as TextView)?.Text;
 
