@@ -22,6 +22,7 @@ namespace Sydalin.Share.Networking
 
         public void Reset()
         {
+            IsCompleted = false;
             if (fileStream == null) fileStream = new FileStream(Path, FileMode.Create, FileAccess.Write);
             fileStream.Position = 0;
         }
@@ -30,6 +31,7 @@ namespace Sydalin.Share.Networking
         {
             fileStream?.Close();
             fileStream?.Dispose();
+            fileStream = null;
         }
     }
 }

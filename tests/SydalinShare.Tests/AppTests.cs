@@ -147,6 +147,49 @@ namespace Sydalin.Share.Tests
         }
 
         [Fact]
+        public void Resume_ASendCutBeforeAFilesConfirmationEndsOnceInTheLoaderAfterTheNextScan()
+        {
+            using var phone = new Phone().Paired();
+            var source = new Desktop();
+            var photos = new[] { source.File("first.jpg", 200_000), source.File("second.jpg", 3000) };
+            phone.Device.Tap("main_send");
+            phone.Device.Pick(photos.Select(p => p.Path).ToArray());
+            phone.Device.Until(() => phone.Device.Top is PreviewActivity && phone.Count("image") == 2);
+
+            phone.Desktop.DropAfterNextFile();
+            phone.Device.Tap("sendPhotosButton");
+            phone.Device.Until(() => phone.Device.Top is ConnectActivity);
+            phone.Desktop.ListenAgain();
+            phone.Desktop.FileHeaderGate.Reset();
+            phone.Device.ShowCameraFrame(Phone.Qr($"127.0.0.1:{phone.Desktop.Port}"));
+            phone.Device.Until(() => phone.Device.Top is LoaderActivity);
+            var loader = phone.Device.Top;
+            phone.Desktop.FileHeaderGate.Set();
+
+            Assert.True(phone.Desktop.Received.Task.Wait(10000));
+            phone.Device.Until(() => phone.Device.Top is MainActivity);
+            Assert.Equal("100% sent", phone.Device.Run(() => loader.FindViewById<TextView>(Droid.Resource.Id.sent).Text));
+            Assert.Equal(1, phone.Desktop.ReceivingStarted);
+            Assert.Equal(File.ReadAllBytes(photos[0].Path), File.ReadAllBytes(phone.Desktop.Folder + "first.jpg"));
+            Assert.Equal(File.ReadAllBytes(photos[1].Path), File.ReadAllBytes(phone.Desktop.Folder + "second.jpg"));
+        }
+
+        [Fact]
+        public void Stall_OfTheDesktopLeavesTheMainScreenWhichComesBackWithTheLink()
+        {
+            using var phone = new Phone().Paired();
+            var transfer = new SendingTransfer("stalled", Task.FromResult(new List<SendingFile> { phone.Desktop.File("one.jpg", 150_000) }));
+            var held = new ManualResetEventSlim();
+            transfer.OnProgress += _ => held.Wait(10000);
+
+            var sending = phone.Desktop.Server.Send(transfer);
+            phone.Device.Until(() => phone.Device.Top is ConnectActivity);
+            held.Set();
+            Assert.True(sending.Wait(10000));
+            phone.Device.Until(() => phone.Device.Top is MainActivity);
+        }
+
+        [Fact]
         public void ReceiveFiles_TheLoaderFollowsThemAndTheGalleryListsThem()
         {
             using var phone = new Phone().Paired();

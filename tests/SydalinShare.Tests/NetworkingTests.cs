@@ -155,6 +155,31 @@ namespace Sydalin.Share.Tests
         }
 
         [Fact]
+        public async Task Resume_ADropBeforeAFilesLastConfirmationSendsThatFileAgainAndCompletesOnce()
+        {
+            var desktop = new Desktop();
+            var phone = await PairedPhone(desktop);
+            var source = new Desktop();
+            var files = new List<SendingFile> { source.File("first.jpg", 250_000), source.File("second.png", 1234) };
+            var transfer = new SendingTransfer("transfer-resumed", Task.FromResult(files));
+            var sent = Signal<bool>();
+            transfer.OnCompleted += _ => sent.TrySetResult(true);
+            desktop.DropAfterNextFile();
+
+            await phone.Send(transfer).Within();
+            Assert.False(phone.IsConnected);
+            desktop.ListenAgain();
+            Assert.True(await phone.Connect("127.0.0.1", desktop.Port, "Test Phone"));
+
+            await sent.Task.Within();
+            Assert.True((await desktop.Received.Task.Within()).IsCompleted);
+            Assert.Equal(1, desktop.ReceivingStarted);
+            Assert.Equal(File.ReadAllBytes(files[0].Path), File.ReadAllBytes(desktop.Folder + "first.jpg"));
+            Assert.Equal(File.ReadAllBytes(files[1].Path), File.ReadAllBytes(desktop.Folder + "second.png"));
+            await Unpair(phone, desktop);
+        }
+
+        [Fact]
         public async Task Abort_DuringASend_EndsInTheReceiversAborted()
         {
             var desktop = new Desktop();

@@ -24,6 +24,11 @@ namespace Sydalin.Share.Tests
         public readonly TaskCompletionSource<bool> ShareRequested = Helpers.Signal<bool>();
         public readonly TaskCompletionSource<ReceivingTransfer> Received = Helpers.Signal<ReceivingTransfer>();
         public int MirrorRequests;
+        public int ReceivingStarted;
+        public Task Listening;
+
+        /// <summary>Runs when the desktop has written a file's last chunk, before it confirms it.</summary>
+        public Action FileCompleted;
 
         /// <summary>Holds the desktop at each file header that it receives while reset.</summary>
         public readonly ManualResetEventSlim FileHeaderGate = new ManualResetEventSlim(true);
@@ -31,7 +36,21 @@ namespace Sydalin.Share.Tests
         public Desktop()
         {
             Server = new LocalNetworkServer(IPAddress.Loopback, Port, "desktop-uid", "desktop.bundle", this, new Logger());
-            Server.Listen("connection-1");
+            Listening = Server.Listen("connection-1");
+        }
+
+        /// <summary>The next file that the desktop writes whole cuts the connection before its confirmation.</summary>
+        public void DropAfterNextFile() => FileCompleted = () =>
+        {
+            FileCompleted = null;
+            Server.StopServer();
+        };
+
+        /// <summary>Listens again once the cut connection has ended, as the desktop program does.</summary>
+        public void ListenAgain()
+        {
+            Assert.True(Listening.Wait(10000));
+            Listening = Server.Listen("connection-1");
         }
 
         public void OnConnected(string deviceName) => Connected.TrySetResult(deviceName);
@@ -41,7 +60,8 @@ namespace Sydalin.Share.Tests
 
         public ReceivingTransferBase OnFilesReceivingStarted(string id, int fileCount, long totalSize)
         {
-            var transfer = new GatedTransfer(FileHeaderGate, Folder, id, fileCount, totalSize);
+            Interlocked.Increment(ref ReceivingStarted);
+            var transfer = new GatedTransfer(this, Folder, id, fileCount, totalSize);
             transfer.OnCompleted += t => Received.TrySetResult(t);
             return transfer;
         }
@@ -56,15 +76,17 @@ namespace Sydalin.Share.Tests
 
     public class GatedTransfer : ReceivingTransfer
     {
-        private readonly ManualResetEventSlim gate;
+        private readonly Desktop desktop;
 
-        public GatedTransfer(ManualResetEventSlim gate, string folder, string id, int fileCount, long totalSize) : base(folder, id, fileCount, totalSize) => this.gate = gate;
+        public GatedTransfer(Desktop desktop, string folder, string id, int fileCount, long totalSize) : base(folder, id, fileCount, totalSize) => this.desktop = desktop;
 
         protected override string CreateFilePath(string fileId, string extension)
         {
-            gate.Wait(2500);
+            desktop.FileHeaderGate.Wait(2500);
             return base.CreateFilePath(fileId, extension);
         }
+
+        protected override void FileCompleted(string filePath) => desktop.FileCompleted?.Invoke();
     }
 
     public static class Helpers

@@ -39,13 +39,14 @@ namespace Sydalin.Share.Tests
             analytics.ScanBuy();
             analytics.Add(2);
 
-            var offered = Signal<List<Event>>();
+            // The two posts fail one after the other, so a start in between is offered only one.
+            List<Event> offered = null;
             await Until(() =>
             {
-                new OfflineAnalytic(list => { offered.TrySetResult(list); return Task.CompletedTask; });
-                return offered.Task.IsCompleted && offered.Task.Result.Count == 2;
+                new OfflineAnalytic(list => { offered = list; return Task.CompletedTask; });
+                return offered?.Count == 2;
             });
-            var kept = offered.Task.Result.OrderBy(e => e.Data["Action"]).ToList();
+            var kept = offered.OrderBy(e => e.Data["Action"]).ToList();
             Assert.Equal(new[] { "Add", "Buy Sydalin Neo" }, kept.Select(e => e.Data["Action"]));
             Assert.Equal("2", kept[0].Data["Value"]);
             Assert.Equal("https://stats-api.example/app/events", kept[0].Url.ToString());

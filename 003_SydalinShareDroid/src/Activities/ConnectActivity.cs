@@ -53,12 +53,14 @@ namespace Sydalin.Share.Droid.Activities
             base.OnResume();
             isConnecting = false;
             PermissionManager.GetPermissionManager(this).OnManualPermissionRequired += OnManualPermissionRequired;
+            LocalNetworkManager.Instance.OnClientReconnected += OpenMain;
         }
 
         protected override void OnPause()
         {
             base.OnPause();
             PermissionManager.GetPermissionManager(this).OnManualPermissionRequired -= OnManualPermissionRequired;
+            LocalNetworkManager.Instance.OnClientReconnected -= OpenMain;
         }
 
         public override void OnRequestPermissionsResult(int requestCode, string[] permissions, [global::Android.Runtime.GeneratedEnum] Permission[] grantResults)
@@ -106,14 +108,26 @@ namespace Sydalin.Share.Droid.Activities
 
             if (connected)
             {
-                status.Visibility = ViewStates.Gone;
-                StartActivity(new Intent(this, typeof(MainActivity)));
+                OpenMain();
             }
             else
             {
                 ShowStatus(GetString(Resource.String.connectFailed));
                 isConnecting = false;
             }
+        }
+
+        /// <summary>
+        /// Also follows a link that comes back by itself after a stall, which may be reported off
+        /// the UI thread.
+        /// </summary>
+        private void OpenMain()
+        {
+            RunOnUiThread(() =>
+            {
+                status.Visibility = ViewStates.Gone;
+                StartActivity(new Intent(this, typeof(MainActivity)));
+            });
         }
 
         private void ShowStatus(string text)

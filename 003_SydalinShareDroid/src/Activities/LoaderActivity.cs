@@ -51,11 +51,13 @@ namespace Sydalin.Share.Droid.Activities
             var icon = FindViewById<ImageView>(Resource.Id.icon);
 
             // A pending transfer that has not completed is started from here, so this screen is
-            // listening for its progress from the moment sending begins.
+            // listening for its progress from the moment sending begins. Once started it is no
+            // longer pending: a loader that opens again follows it as the current transfer.
             if (LocalNetworkManager.Instance.PendingTransfer != null && !LocalNetworkManager.Instance.PendingTransfer.IsCompleted)
             {
                 transfer = LocalNetworkManager.Instance.PendingTransfer;
                 LocalNetworkManager.Instance.Send(LocalNetworkManager.Instance.PendingTransfer);
+                LocalNetworkManager.Instance.PendingTransfer = null;
             }
             else
             {

@@ -38,6 +38,12 @@ namespace Sydalin.Share.Droid.Activities
         protected override void OnResume()
         {
             base.OnResume();
+            // A link that dropped again while this screen opened leaves it at once.
+            if (!LocalNetworkManager.Instance.IsConnected)
+            {
+                Finish();
+                return;
+            }
             // The flag is cleared here too, since a loader that finds its transfer already done
             // closes before it resumes.
             if (LocalNetworkManager.Instance.IsLoaderScreenNeeded || LocalNetworkManager.Instance.IsTransferActive)
