@@ -35,7 +35,7 @@ namespace Sydalin.Share.Networking
 
         public async Task SendFilesInternal(IEnumerable<SendingFile> files, SendFile sendFile, AbortOperation abort)
         {
-            var sentSize = 0L;
+            var sentSize = Files.Where(f => f.IsCompleted).Sum(f => f.Size);
             foreach (var file in files)
             {
                 if (isAborted) break;

@@ -147,7 +147,7 @@ namespace Sydalin.Share.Tests
         }
 
         [Fact]
-        public void Resume_ASendCutBeforeAFilesConfirmationEndsOnceInTheLoaderAfterTheNextScan()
+        public void Resume_ASendCutBeforeTheLastFilesConfirmationEndsOnceAt100PercentInTheLoaderAfterTheNextScan()
         {
             using var phone = new Phone().Paired();
             var source = new Desktop();
@@ -156,7 +156,8 @@ namespace Sydalin.Share.Tests
             phone.Device.Pick(photos.Select(p => p.Path).ToArray());
             phone.Device.Until(() => phone.Device.Top is PreviewActivity && phone.Count("image") == 2);
 
-            phone.Desktop.DropAfterNextFile();
+            // The first file is confirmed; the cut comes before the last file's confirmation.
+            phone.Desktop.FileCompleted = phone.Desktop.DropAfterNextFile;
             phone.Device.Tap("sendPhotosButton");
             phone.Device.Until(() => phone.Device.Top is ConnectActivity);
             phone.Desktop.ListenAgain();

@@ -155,7 +155,7 @@ namespace Sydalin.Share.Tests
         }
 
         [Fact]
-        public async Task Resume_ADropBeforeAFilesLastConfirmationSendsThatFileAgainAndCompletesOnce()
+        public async Task Resume_ADropBeforeTheLastFilesConfirmationSendsThatFileAgainAndEndsAtFullProgress()
         {
             var desktop = new Desktop();
             var phone = await PairedPhone(desktop);
@@ -163,8 +163,11 @@ namespace Sydalin.Share.Tests
             var files = new List<SendingFile> { source.File("first.jpg", 250_000), source.File("second.png", 1234) };
             var transfer = new SendingTransfer("transfer-resumed", Task.FromResult(files));
             var sent = Signal<bool>();
+            var progress = 0.0;
+            transfer.OnProgress += p => progress = p;
             transfer.OnCompleted += _ => sent.TrySetResult(true);
-            desktop.DropAfterNextFile();
+            // The first file is confirmed; the cut comes before the last file's confirmation.
+            desktop.FileCompleted = desktop.DropAfterNextFile;
 
             await phone.Send(transfer).Within();
             Assert.False(phone.IsConnected);
@@ -172,6 +175,7 @@ namespace Sydalin.Share.Tests
             Assert.True(await phone.Connect("127.0.0.1", desktop.Port, "Test Phone"));
 
             await sent.Task.Within();
+            Assert.Equal(1, progress);
             Assert.True((await desktop.Received.Task.Within()).IsCompleted);
             Assert.Equal(1, desktop.ReceivingStarted);
             Assert.Equal(File.ReadAllBytes(files[0].Path), File.ReadAllBytes(desktop.Folder + "first.jpg"));
