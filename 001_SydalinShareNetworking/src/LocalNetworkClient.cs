@@ -22,15 +22,17 @@ public class LocalNetworkClient : LocalNetworkWorker<IClientDelegate>
     {
         try
         {
+            client?.Dispose();
             client = new TcpClient();
             await client.ConnectAsync(ip, port);
             if (client.Connected)
             {
                 stream = client.GetStream();
-                Read(stream);
-                connectionTask = new TaskCompletionSource<ConnectionResponse>();
+                var connection = connectionTask = new TaskCompletionSource<ConnectionResponse>();
+                // A connection that ends before its response ends the pairing with no answer.
+                Read(stream).ContinueWith(_ => connection.TrySetResult(null));
                 await SendConnection(stream, deviceName);
-                return await connectionTask.Task;
+                return await connection.Task;
             }
         }
         catch (Exception e)

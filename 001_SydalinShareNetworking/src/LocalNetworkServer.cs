@@ -45,7 +45,7 @@ public class LocalNetworkServer : LocalNetworkWorker<IServerDelegate>
 
             connectionCompletion = new TaskCompletionSource<bool>();
 
-            Task.WaitAny(Read(stream), connectionCompletion.Task);
+            await Task.WhenAny(Read(stream), connectionCompletion.Task);
         }
         catch (Exception)
         {

@@ -109,8 +109,8 @@ namespace Sydalin.Share.Networking
                             }
                             break;
                         case Message.Types.MessageType.FileDataChunk:
-                            await PendingReceivingTransfer?.ReceiveFileChunk(message.FileDataChunkPayload.Id,
-                                message.FileDataChunkPayload.Data.ToByteArray());
+                            await (PendingReceivingTransfer?.ReceiveFileChunk(message.FileDataChunkPayload.Id,
+                                message.FileDataChunkPayload.Data.ToByteArray()) ?? Task.CompletedTask);
 
                             if (PendingReceivingTransfer is MirrorReceivingTransferBase ptransfer)
                             {
@@ -122,7 +122,7 @@ namespace Sydalin.Share.Networking
                                 await SendConfirmation(stream);
                             }
 
-                            if (PendingReceivingTransfer.IsCompleted)
+                            if (PendingReceivingTransfer?.IsCompleted == true)
                             {
                                 PendingReceivingTransfer = null;
                                 IsTransferActive = false;
@@ -280,11 +280,12 @@ namespace Sydalin.Share.Networking
         {
             using (await sendLock.LockAsync())
             {
-                if (responceTimeoutSource == null || responceTimeoutSource.IsCancellationRequested)
+                var timeoutSource = responceTimeoutSource;
+                if (timeoutSource == null || timeoutSource.IsCancellationRequested)
                 {
-                    responceTimeoutSource = new CancellationTokenSource();
+                    responceTimeoutSource = timeoutSource = new CancellationTokenSource();
                 }
-                CatchNoResponse(responceTimeoutSource.Token);
+                CatchNoResponse(timeoutSource.Token);
                 message.ProtocolVersion = ProtocolVersion;
                 var data = BitConverter.GetBytes(message.CalculateSize()).Concat(message.ToByteArray()).ToArray();
                 await stream.WriteAsync(data, 0, data.Length);

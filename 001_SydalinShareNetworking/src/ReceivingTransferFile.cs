@@ -24,7 +24,7 @@ namespace Sydalin.Share.Networking
         {
             IsCompleted = false;
             if (fileStream == null) fileStream = new FileStream(Path, FileMode.Create, FileAccess.Write);
-            fileStream.Position = 0;
+            fileStream.SetLength(0);
         }
 
         public void Close()

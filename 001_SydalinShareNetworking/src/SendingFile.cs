@@ -23,7 +23,7 @@ namespace Sydalin.Share.Networking
                     while (sent < Size)
                     {
                         int count = await fileStream.ReadAsync(buffer, 0, buffer.Length);
-                        await sendChunk(Id, buffer, count);
+                        if (count == 0 || !await sendChunk(Id, buffer, count)) break;
                         sent += count;
                         onChunkSent?.Invoke(sent);
                     }
@@ -42,7 +42,7 @@ namespace Sydalin.Share.Networking
             while (sent < Size)
             {
                 int count = await bitmapStream.ReadAsync(buffer, 0, buffer.Length);
-                await sendChunk(Id, buffer, count);
+                if (count == 0 || !await sendChunk(Id, buffer, count)) break;
                 sent += count;
                 onChunkSent?.Invoke(sent);
             }

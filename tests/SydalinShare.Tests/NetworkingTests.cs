@@ -1,3 +1,6 @@
+using System.Net;
+using System.Net.Sockets;
+using Nito.AsyncEx;
 using Sydalin.Share.Model;
 using Sydalin.Share.Networking;
 using Sydalin.Share.Tools;
@@ -46,10 +49,19 @@ namespace Sydalin.Share.Tests
             second.Server.StopServer();
             await phone.Disconnected.Task.Within();
             Assert.False(client.IsConnected);
+
+            // A desktop that listens from a thread with a synchronization context, such as its UI
+            // thread, goes on reading after the pairing.
+            using var ui = new AsyncContextThread();
+            var third = await ui.Factory.StartNew(() => new Desktop());
+            client = new LocalNetworkClient(new ClientDelegate(), new Logger());
+            await client.Connect("127.0.0.1", third.Port, "Test Phone").Within();
+            client.DisconnectClient();
+            await third.Disconnected.Task.Within();
         }
 
         [Fact]
-        public async Task Connect_ToAPortWhereNothingListens_IsFalseWithinTheLimit()
+        public async Task Connect_ToAPortWhereNothingListensOrThatClosesUnanswered_FailsWithinTheLimit()
         {
             var phone = Phone();
             var started = DateTime.UtcNow;
@@ -57,6 +69,30 @@ namespace Sydalin.Share.Tests
             Assert.False(await phone.Connect("127.0.0.1", FreePort(), "Test Phone"));
             Assert.True(DateTime.UtcNow - started < TimeSpan.FromSeconds(6));
             Assert.False(phone.IsConnected);
+
+            // A server that closes the connection before it answers.
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            listener.AcceptTcpClientAsync().ContinueWith(accepted => accepted.Result.Close());
+            Assert.Null(await new LocalNetworkClient(new ClientDelegate(), new Logger()).Connect("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port, "Test Phone").Within());
+            listener.Stop();
+        }
+
+        [Fact]
+        public async Task SendingFile_ThatEndsBeforeItsSizeOrWhoseChunkFailsIsNotCompleted()
+        {
+            var path = TempFolder() + "short.jpg";
+            File.WriteAllBytes(path, Bytes(1000, 1));
+            var sentChunks = new List<int>();
+
+            var shorter = new SendingFile("short", "jpg", path, 5000);
+            await shorter.Send(async (id, chunk, count) => { await Task.Yield(); sentChunks.Add(count); return true; }, null).Within();
+            Assert.False(shorter.IsCompleted);
+            Assert.Equal(new[] { 1000 }, sentChunks);
+
+            var failing = new SendingFile("short", "jpg", path, 1000);
+            await failing.Send((id, chunk, count) => Task.FromResult(false), null).Within();
+            Assert.False(failing.IsCompleted);
         }
 
         [Fact]
