@@ -247,12 +247,14 @@ namespace Sydalin.Share.Tests
 
             Assert.True(await phone.Connect("test.review", 0, "Test Phone"));
             Assert.True(phone.IsConnected);
+            Assert.True(phone.IsReview);
             var demo = Assert.Single(phone.ReceivedFilesManager.SavedFilesGroups);
             Assert.Equal(new[] { "demo1.jpg", "demo2.jpg", "demo3.jpg" }, demo.Files.Select(f => f.Path));
 
             phone.Disconnect();
             Assert.Empty(phone.ReceivedFilesManager.SavedFilesGroups);
             Assert.False(phone.IsConnected);
+            Assert.False(phone.IsReview);
             Assert.Equal(1, disconnected);
         }
     }

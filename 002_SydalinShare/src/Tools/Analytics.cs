@@ -101,7 +101,7 @@ namespace Sydalin.Share.Tools
 
         public void ImportedImagesShare(int quantity) => SendEvent("Imported Images", "Imported Images", "Share", null, quantity);
 
-        public void PreviewShare(int quantity) => SendEvent("Imported Images", "Imported Images", "Share", null, quantity);
+        public void PreviewShare(int quantity) => SendEvent("Selected Images", "Selected Images", "Share", null, quantity);
 
         /// <summary>
         /// Label may be null and is still sent as a key; Value is added only when given, so a zero

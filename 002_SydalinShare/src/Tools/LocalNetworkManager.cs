@@ -78,6 +78,7 @@ namespace Sydalin.Share.Tools
                 if (ip == "test.review")
                 {
                     client.SetDemoMode();
+                    IsReview = true;
                     ReceivedFilesManager.AddDemoFiles();
                     return true;
                 }
@@ -110,6 +111,7 @@ namespace Sydalin.Share.Tools
             client?.DisconnectClient();
             // Also clears files added in demo mode, so a later real session starts without them.
             ReceivedFilesManager?.RemoveDemoFiles();
+            IsReview = false;
         }
 
         public async Task Send(SendingTransfer transfer)

@@ -54,7 +54,8 @@ namespace Sydalin.Share.Tools
 
         public async Task Clear()
         {
-            // Runs without the lock, unlike Save, so it can overlap with a running Save.
+            // Takes no lock: its only caller, the resend at start, runs inside ReadState's lock, which
+            // also holds a Save back until it ends.
             data.Clear();
             await SaveState();
         }
