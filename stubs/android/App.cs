@@ -461,6 +461,9 @@ namespace Android.Content.Res
         public int GetInteger(int index, int defValue) => values[index] == null ? defValue : int.Parse(values[index]);
         public string GetString(int index) => (string)resources.Resolve(values[index]);
         public Drawable GetDrawable(int index) => (Drawable)resources.Resolve(values[index]);
+        /// <summary>Nothing is pooled here, so there is nothing to give back.</summary>
+        public void Recycle() { }
+
         public Color GetColor(int index, int defValue) => new Color(values[index] == null ? defValue : resources.Resolve(values[index]) is int color ? color : Resources.ParseColor(values[index]));
     }
 }

@@ -92,6 +92,7 @@ namespace Java.Util.Concurrent
 
     public interface IExecutorService : IExecutor
     {
+        void Shutdown();
     }
 
     public static class Executors
@@ -109,6 +110,9 @@ namespace Java.Util.Concurrent
                     last = last.ContinueWith(_ => command.Run(), TaskScheduler.Default);
                 }
             }
+
+            /// <summary>The commands run on the thread pool, so there is no thread of its own to end.</summary>
+            public void Shutdown() { }
         }
     }
 }
@@ -404,9 +408,13 @@ namespace AndroidX.Camera.Core
     public interface IPlaneProxy
     {
         Java.Nio.ByteBuffer Buffer { get; }
+        int RowStride { get; }
     }
 
-    /// <summary>A greyscale frame as the camera gives it: a Y plane in Yuv420888.</summary>
+    /// <summary>
+    /// A greyscale frame as the camera gives it: a Y plane in Yuv420888, each row padded to a
+    /// multiple of 64 bytes.
+    /// </summary>
     internal class ImageProxy : IImageProxy, IPlaneProxy
     {
         private readonly byte[] luminance;
@@ -435,13 +443,20 @@ namespace AndroidX.Camera.Core
                 throw new InvalidDataException("not a binary PGM file");
             }
             int width = int.Parse(fields[1]), height = int.Parse(fields[2]);
-            return new ImageProxy(width, height, pgm.Skip(position + 1).Take(width * height).ToArray());
+            var stride = (width + 63) / 64 * 64;
+            var plane = new byte[stride * height];
+            for (int row = 0; row < height; row++)
+            {
+                Array.Copy(pgm, position + 1 + row * width, plane, row * stride, width);
+            }
+            return new ImageProxy(width, height, plane);
         }
 
         public int Format => (int)ImageFormatType.Yuv420888;
         public int Width { get; }
         public int Height { get; }
         public Java.Nio.ByteBuffer Buffer => new Java.Nio.ByteBuffer(luminance);
+        public int RowStride => luminance.Length / Height;
         public IPlaneProxy[] GetPlanes() => new IPlaneProxy[] { this };
         public void Close() { }
     }

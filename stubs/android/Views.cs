@@ -58,6 +58,13 @@ namespace Android.Views
 
         public void RequestLayout() { }
 
+        /// <summary>Runs the action on the UI thread after the work in hand, once the screen is laid out.</summary>
+        public bool Post(Action action)
+        {
+            Device.Current.Post(action);
+            return true;
+        }
+
         public void StartAnimation(Android.Views.Animations.Animation animation)
         {
             Animation = animation;

@@ -99,24 +99,28 @@ namespace Sydalin.Share.Tests
         {
             using var phone = new Phone().Paired();
             var source = new Desktop();
-            var photos = new[] { source.File("beach.jpg", 300_000), source.File("hills.png", 5000) };
+            // The third has the first one's name, from another folder.
+            var namesake = TempFolder() + "beach.jpg";
+            File.WriteAllBytes(namesake, Bytes(4000, 3));
+            var photos = new[] { source.File("beach.jpg", 300_000).Path, source.File("hills.png", 5000).Path, namesake };
 
             phone.Device.Tap("main_send");
             Assert.Contains("GET_CONTENT image/*", phone.Device.Screen());
-            phone.Device.Pick(photos.Select(p => p.Path).ToArray());
-            phone.Device.Until(() => phone.Device.Top is PreviewActivity && phone.Count("image") == 2);
-            Assert.Equal("2 photos selected", phone.Text("selectedPhotos"));
+            phone.Device.Pick(photos);
+            phone.Device.Until(() => phone.Device.Top is PreviewActivity && phone.Count("image") == 3);
+            Assert.Equal("3 photos selected", phone.Text("selectedPhotos"));
 
             phone.Desktop.FileHeaderGate.Reset();
             phone.Device.Tap("sendPhotosButton");
             phone.Device.Until(() => phone.Device.Top is LoaderActivity);
             var loader = phone.Device.Top;
             phone.Desktop.FileHeaderGate.Set();
-            Assert.True(phone.Desktop.Received.Task.Result.IsCompleted);
+            Assert.True(phone.Desktop.Received.Task.Wait(10000) && phone.Desktop.Received.Task.Result.IsCompleted);
             phone.Device.Until(() => phone.Device.Top is MainActivity);
             Assert.Equal("100% sent", phone.Device.Run(() => loader.FindViewById<TextView>(Droid.Resource.Id.sent).Text));
-            Assert.Equal(File.ReadAllBytes(photos[0].Path), File.ReadAllBytes(phone.Desktop.Folder + "beach.jpg"));
-            Assert.Equal(File.ReadAllBytes(photos[1].Path), File.ReadAllBytes(phone.Desktop.Folder + "hills.png"));
+            Assert.Equal(File.ReadAllBytes(photos[0]), File.ReadAllBytes(phone.Desktop.Folder + "beach.jpg"));
+            Assert.Equal(File.ReadAllBytes(photos[1]), File.ReadAllBytes(phone.Desktop.Folder + "hills.png"));
+            Assert.Equal(File.ReadAllBytes(photos[2]), File.ReadAllBytes(phone.Desktop.Folder + "beach_1.jpg"));
         }
 
         [Fact]
@@ -222,6 +226,15 @@ namespace Sydalin.Share.Tests
             phone.Receive(phone.Desktop.File("a.jpg", 100), phone.Desktop.File("b.jpg", 100), phone.Desktop.File("c.jpg", 100));
             phone.Device.Tap("main_gallery");
             Assert.Equal(3, phone.Count("photo_image"));
+            const string toolbar = "gallery_toolbar Toolbar \"Imported images\" navigation ic_arrow_back";
+            Assert.Contains(toolbar, phone.Device.Screen());
+
+            // Deselecting the only selected photo leaves selection mode and brings the toolbar back.
+            phone.Device.Tap("gallery_select");
+            Assert.DoesNotContain(toolbar, phone.Device.Screen());
+            phone.Device.Tap("photo_image", 1);
+            phone.Device.Tap("photo_image", 1);
+            Assert.Contains(toolbar, phone.Device.Screen());
 
             phone.Device.Tap("gallery_select");
             phone.Device.Tap("photo_image", 1);
@@ -233,6 +246,7 @@ namespace Sydalin.Share.Tests
             Assert.Matches("^chooser for android.intent.action.SEND_MULTIPLE image/jpeg content://com.evderia.sydalinshare/external_files/Pictures/storage/b.jpg$", shared);
             phone.Device.AnswerOtherApp(Result.Canceled, null);
             phone.Device.Back();
+            Assert.Contains(toolbar, phone.Device.Screen());
 
             phone.Device.Tap("gallery_select");
             phone.Device.Tap("photo_image", 0);
@@ -260,7 +274,7 @@ namespace Sydalin.Share.Tests
         public void Mirror_ShowsSharesPausesResumesAndStops()
         {
             using var phone = new Phone().Paired();
-            var image = phone.Desktop.File("screen.jpg", 50_000);
+            var image = phone.Desktop.File("screen.jpg", 3000);
             void Mirror(bool isShare = false) => phone.Desktop.Server.Send(new Networking.MirroringTransfer(Guid.NewGuid().ToString(), image, isShare)).Wait(10000);
 
             Mirror();
@@ -272,7 +286,9 @@ namespace Sydalin.Share.Tests
             Assert.True(phone.Desktop.ShareRequested.Task.Wait(5000));
             Mirror(isShare: true);
             phone.Device.Until(() => phone.Device.OtherApp != null);
-            Assert.Matches("^chooser for android.intent.action.SEND image/jpeg content://com.evderia.sydalinshare/external_files/Pictures/cache/.*\\.jpg$", phone.Device.Run(() => phone.Device.OtherApp.Describe()));
+            var shared = phone.Device.Run(() => phone.Device.OtherApp.Describe());
+            Assert.Matches("^chooser for android.intent.action.SEND image/jpeg content://com.evderia.sydalinshare/external_files/Pictures/cache/.*\\.jpg$", shared);
+            Assert.Equal(File.ReadAllBytes(image.Path), File.ReadAllBytes(Path.Combine(phone.Device.ExternalFilesFolder, "Pictures", "cache", Path.GetFileName(shared))));
             phone.Device.AnswerOtherApp(Result.Canceled, null);
             Until(() => phone.Desktop.MirrorRequests == 1).Wait();
 

@@ -303,8 +303,9 @@ namespace Sydalin.Share.Droid.Activities
                     deleteButton.Enabled = true;
 
                     // With Share visible the bottom padding grows by another 16 dp plus the button
-                    // height so the last row is not hidden behind it.
-                    photos.SetPadding((int)ViewTools.ConvertToPx((int)Resources.DisplayMetrics.DensityDpi, 16), (int)ViewTools.ConvertToPx((int)Resources.DisplayMetrics.DensityDpi, 16), (int)ViewTools.ConvertToPx((int)Resources.DisplayMetrics.DensityDpi, 16), ViewTools.GetNavigationBarHeight(Application.Context.Resources) + (2 * (int)ViewTools.ConvertToPx((int)Resources.DisplayMetrics.DensityDpi, 16)) + shareButton.Height);
+                    // height so the last row is not hidden behind it; the height is read once the
+                    // button, shown just now, is laid out.
+                    shareButton.Post(() => photos.SetPadding((int)ViewTools.ConvertToPx((int)Resources.DisplayMetrics.DensityDpi, 16), (int)ViewTools.ConvertToPx((int)Resources.DisplayMetrics.DensityDpi, 16), (int)ViewTools.ConvertToPx((int)Resources.DisplayMetrics.DensityDpi, 16), ViewTools.GetNavigationBarHeight(Application.Context.Resources) + (2 * (int)ViewTools.ConvertToPx((int)Resources.DisplayMetrics.DensityDpi, 16)) + shareButton.Height));
                 }
                 else
                 {
@@ -348,6 +349,7 @@ namespace Sydalin.Share.Droid.Activities
                 cancelButton.Visibility = ViewStates.Gone;
                 cancelButton.Enabled = false;
 
+                ResetToolbar();
                 photos.SetPadding((int)ViewTools.ConvertToPx((int)Resources.DisplayMetrics.DensityDpi, 16), (int)ViewTools.ConvertToPx((int)Resources.DisplayMetrics.DensityDpi, 16), (int)ViewTools.ConvertToPx((int)Resources.DisplayMetrics.DensityDpi, 16), ViewTools.GetNavigationBarHeight(Application.Context.Resources) + (int)ViewTools.ConvertToPx((int)Resources.DisplayMetrics.DensityDpi, 16));
             }
         }

@@ -50,8 +50,7 @@ namespace Sydalin.Share.Droid.Activities
             progressBar = FindViewById<Sydalin.Share.Droid.Views.ProgressBar>(Resource.Id.progressBar);
             var icon = FindViewById<ImageView>(Resource.Id.icon);
 
-            // A pending transfer that has not completed is started from here, so this screen is
-            // listening for its progress from the moment sending begins. Once started it is no
+            // A pending transfer that has not completed is started from here. Once started it is no
             // longer pending: a loader that opens again follows it as the current transfer.
             if (LocalNetworkManager.Instance.PendingTransfer != null && !LocalNetworkManager.Instance.PendingTransfer.IsCompleted)
             {
@@ -95,6 +94,12 @@ namespace Sydalin.Share.Droid.Activities
                     icon.SetImageDrawable(GetDrawable(Resource.Drawable.outline_inbox_24));
                     break;
             }
+
+            // A transfer that completed before its handler was attached has raised its event already.
+            if (transfer.IsCompleted)
+            {
+                Finish();
+            }
         }
 
         protected override void OnResume()
@@ -110,9 +115,17 @@ namespace Sydalin.Share.Droid.Activities
         {
             base.OnPause();
             LocalNetworkManager.Instance.OnClientDisconnected -= OnClientDisconnected;
-            // Runs on every pause, so leaving and returning to the screen reports more than once
-            // for the same transfer.
-            LocalNetworkManager.Instance.Analytics.PreviewSend(progress == 1, count);
+        }
+
+        protected override void OnDestroy()
+        {
+            base.OnDestroy();
+            // Reported once, when the screen goes, however often the user left it and came back; a
+            // screen that closed at once, with no transfer to show, reports nothing.
+            if (count > 0)
+            {
+                LocalNetworkManager.Instance.Analytics.PreviewSend(progress == 1, count);
+            }
         }
 
         private void OnClientDisconnected()

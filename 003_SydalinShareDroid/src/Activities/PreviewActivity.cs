@@ -129,8 +129,8 @@ namespace Sydalin.Share.Droid.Activities
 
                     // The task is not awaited, so OnCreate returns at once while the list is still
                     // empty. The progress bar from ConfigureUIForSendingNotAvailable stays visible
-                    // until SetupView runs.
-                    WaitForTransferFiles();
+                    // until SetupView runs; if the files can't be had, the preview closes.
+                    WaitForTransferFiles().ContinueWith(_ => GoBack(), TaskContinuationOptions.OnlyOnFaulted);
                 }
                 else if (Intent.HasExtra(SelectedFiles))
                 {

@@ -25,6 +25,7 @@ namespace Sydalin.Share.Droid.Tools
         IListenableFuture cameraProviderFuture;
         ICamera camera;
         ProcessCameraProvider processCameraProvider;
+        IExecutorService analysisExecutor;
 
         public CameraManager(Context context, ILifecycleOwner lifeCycleOwner, PreviewView previewView, IAnalyzer analizer)
         {
@@ -56,6 +57,7 @@ namespace Sydalin.Share.Droid.Tools
         {
             processCameraProvider.UnbindAll();
             processCameraProvider.Shutdown();
+            analysisExecutor.Shutdown();
         }
 
         void BindPreview(ProcessCameraProvider processCameraProvider)
@@ -77,7 +79,8 @@ namespace Sydalin.Share.Droid.Tools
 
             // Analysis runs on its own single thread, so the result callback is not on the UI
             // thread.
-            imageAnalysis.SetAnalyzer(Executors.NewSingleThreadExecutor(), analizer);
+            analysisExecutor = Executors.NewSingleThreadExecutor();
+            imageAnalysis.SetAnalyzer(analysisExecutor, analizer);
 
             this.processCameraProvider = processCameraProvider;
             camera = processCameraProvider.BindToLifecycle(lifeCycleOwner, cameraSelector, imageAnalysis, preview);
@@ -120,11 +123,12 @@ namespace Sydalin.Share.Droid.Tools
             if (image.Format == (int)Android.Graphics.ImageFormatType.Yuv420888 || image.Format == (int)Android.Graphics.ImageFormatType.Yuv422888 || image.Format == (int)Android.Graphics.ImageFormatType.Yuv444888)
             {
                 // Plane 0 of the YUV formats is the Y (luminance) plane, which is all ZXing needs.
-                // Row padding is not removed.
-                var buffer = image.GetPlanes()[0].Buffer;
+                // Its rows are RowStride bytes apart, of which the first Width are the image.
+                var plane = image.GetPlanes()[0];
+                var buffer = plane.Buffer;
                 byte[] data = new byte[buffer.Remaining()];
                 buffer.Get(data, 0, data.Length);
-                var source = new Google.ZXing.PlanarYUVLuminanceSource(data, image.Width, image.Height, 0, 0, image.Width, image.Height, false);
+                var source = new Google.ZXing.PlanarYUVLuminanceSource(data, plane.RowStride, image.Height, 0, 0, image.Width, image.Height, false);
                 var bitmap = new Google.ZXing.BinaryBitmap(new Google.ZXing.Common.HybridBinarizer(source));
 
                 try

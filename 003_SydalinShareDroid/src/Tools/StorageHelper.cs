@@ -88,8 +88,7 @@ namespace Sydalin.Share.Droid.Tools
                 {
                     if (selection != null && selection.MoveToFirst())
                     {
-                        // The display name without its extension becomes the cache file name, so
-                        // two picks with the same name land on the same path.
+                        // The display name without its extension becomes the cache file name.
                         id = System.IO.Path.GetFileName(selection.GetString(selection.GetColumnIndex("_display_name")));
                         // A name with no dot makes Substring throw; the catch then keeps the name
                         // as it already stood.
@@ -103,6 +102,14 @@ namespace Sydalin.Share.Droid.Tools
                 {
                     selection?.Close();
                 }
+            }
+
+            // A name that is taken in the cache gets _1, _2 and so on, so two picks with the same
+            // name keep their own files and ids.
+            var name = id;
+            for (var i = 1; System.IO.File.Exists(GetPrivateCacheFolder(context) + id); i++)
+            {
+                id = $"{name}_{i}";
             }
 
             var newFile = await SaveToTemp(file, id, context);
@@ -189,8 +196,10 @@ namespace Sydalin.Share.Droid.Tools
             var imageId = Guid.NewGuid().ToString();
             string path = GetPrivateCacheFolder(activity) + imageId + "." + extension;
 
-            stream = new FileStream(path, FileMode.Create, FileAccess.Write);
-            await stream.WriteAsync(photoBitmap, 0, photoBitmap.Length);
+            using (stream = new FileStream(path, FileMode.Create, FileAccess.Write))
+            {
+                await stream.WriteAsync(photoBitmap, 0, photoBitmap.Length);
+            }
 
             await StorageHelper.SharePhoto(activity, path, withResult);
         }

@@ -50,6 +50,7 @@ namespace Sydalin.Share.Droid.Views
                 // Text color falls back to white and size to 16 when the attributes are absent.
                 Color textColor = styledAttrs.GetColor(Resource.Styleable.Sydalin_Share_Droid_Views_AllignedButton_button_textColor, Color.White.ToArgb());
                 int textSize = styledAttrs.GetInteger(Resource.Styleable.Sydalin_Share_Droid_Views_AllignedButton_button_textSize, 16);
+                styledAttrs.Recycle();
 
                 textView = view.FindViewById<TextView>(Resource.Id.allignedButton_text);
                 textView.Text = text;
