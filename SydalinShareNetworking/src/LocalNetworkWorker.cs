@@ -41,7 +41,7 @@ namespace Sydalin.Share.Networking
 
         private CancellationTokenSource readCancellation;
         private TaskCompletionSource<Message> pendingConfirmation;
-        private CancellationTokenSource responceTimeoutSource;
+        private CancellationTokenSource responseTimeoutSource;
 
         public LocalNetworkWorker(T idelegate, ILogger logger)
         {
@@ -62,10 +62,10 @@ namespace Sydalin.Share.Networking
             {
                 while (!readCancellation.Token.IsCancellationRequested)
                 {
-                    var message = await ReadSingular(stream, readCancellation.Token);
+                    var message = await ReadMessage(stream, readCancellation.Token);
                     if (message == null) continue;
-                    responceTimeoutSource?.Cancel();
-                    responceTimeoutSource = null;
+                    responseTimeoutSource?.Cancel();
+                    responseTimeoutSource = null;
                     switch (message.Type)
                     {
                         case Message.Types.MessageType.ConnectionResponse:
@@ -147,15 +147,15 @@ namespace Sydalin.Share.Networking
                     await OnMessageReceived(message);
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 Disconnect();
             }
         }
 
-        protected async Task<Message?> ReadSingular(Stream stream, CancellationToken token)
+        protected async Task<Message?> ReadMessage(Stream stream, CancellationToken token)
         {
-            byte[] messageSizeBytes = await ReadMessage(stream, 4, token);
+            byte[] messageSizeBytes = await ReadBytes(stream, 4, token);
             if (messageSizeBytes == null && !token.IsCancellationRequested)
             {
                 throw new Exception("No size");
@@ -166,7 +166,7 @@ namespace Sydalin.Share.Networking
                 throw new Exception("Invalid size");
             }
             if (messageSize == 0) return null;
-            byte[] messageData = await ReadMessage(stream, messageSize, token);
+            byte[] messageData = await ReadBytes(stream, messageSize, token);
             if (messageData == null && !token.IsCancellationRequested)
             {
                 throw new Exception("No message");
@@ -280,10 +280,10 @@ namespace Sydalin.Share.Networking
         {
             using (await sendLock.LockAsync())
             {
-                var timeoutSource = responceTimeoutSource;
+                var timeoutSource = responseTimeoutSource;
                 if (timeoutSource == null || timeoutSource.IsCancellationRequested)
                 {
-                    responceTimeoutSource = timeoutSource = new CancellationTokenSource();
+                    responseTimeoutSource = timeoutSource = new CancellationTokenSource();
                 }
                 CatchNoResponse(timeoutSource.Token);
                 message.ProtocolVersion = ProtocolVersion;
@@ -293,24 +293,24 @@ namespace Sydalin.Share.Networking
 
         }
 
-        protected async Task<byte[]> ReadMessage(Stream input, int messageSizeDesired, CancellationToken token)
+        protected async Task<byte[]> ReadBytes(Stream input, int count, CancellationToken token)
         {
-            using var message = new MemoryStream();
-            byte[] buffer = new byte[Math.Min(messageSizeDesired, 81920)];
-            int messageSize = 0;
+            using var bytes = new MemoryStream();
+            byte[] buffer = new byte[Math.Min(count, 81920)];
+            int readCount = 0;
 
-            while (messageSize < messageSizeDesired && !token.IsCancellationRequested)
+            while (readCount < count && !token.IsCancellationRequested)
             {
-                int bytesRead = await input.ReadAsync(buffer, 0, Math.Min(buffer.Length, messageSizeDesired - messageSize), token);
+                int bytesRead = await input.ReadAsync(buffer, 0, Math.Min(buffer.Length, count - readCount), token);
                 if (bytesRead == 0) return null;
-                message.Write(buffer, 0, bytesRead);
-                messageSize += bytesRead;
+                bytes.Write(buffer, 0, bytesRead);
+                readCount += bytesRead;
             }
-            if (messageSize < messageSizeDesired)
+            if (readCount < count)
             {
-                message.SetLength(messageSizeDesired);
+                bytes.SetLength(count);
             }
-            return message.ToArray();
+            return bytes.ToArray();
         }
 
         protected async Task ResumeFiles(Stream stream, SendingTransferBase transfer)
@@ -367,10 +367,6 @@ namespace Sydalin.Share.Networking
                     PendingSendingTransfer = null;
                 }
             }
-            catch
-            {
-                throw;
-            }
             finally
             {
                 IsTransferActive = false;
@@ -413,10 +409,6 @@ namespace Sydalin.Share.Networking
                 {
                     PendingSendingTransfer = null;
                 }
-            }
-            catch
-            {
-                throw;
             }
             finally
             {
@@ -519,7 +511,7 @@ namespace Sydalin.Share.Networking
             pendingConfirmation = new TaskCompletionSource<Message>();
             await SendMessage(stream, msg);
 
-            var confirmation = await pendingConfirmation.Task;
+            await pendingConfirmation.Task;
         }
 
         private void CancelRead()
