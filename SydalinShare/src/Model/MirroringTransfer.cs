@@ -41,7 +41,7 @@ namespace Sydalin.Share.Model
             }
             // Each chunk copies the whole buffer, so n chunks cost O(n²) copying; a 4 MB image in
             // 64 KB chunks copies about 128 MB in total.
-            await Task.Run(() => appendData(data));
+            await Task.Run(() => AppendData(data));
             Progress((double)Data.Length / TotalSize);
             // Completion needs an exact byte count, so a chunk that overshoots TotalSize never
             // marks the transfer complete.
@@ -71,12 +71,12 @@ namespace Sydalin.Share.Model
             return "";
         }
 
-        void appendData(byte[] newData)
+        void AppendData(byte[] newData)
         {
-            byte[] d = new byte[Data.Length + newData.Length];
-            Buffer.BlockCopy(Data, 0, d, 0, Data.Length);
-            Buffer.BlockCopy(newData, 0, d, Data.Length, newData.Length);
-            Data = d;
+            byte[] joined = new byte[Data.Length + newData.Length];
+            Buffer.BlockCopy(Data, 0, joined, 0, Data.Length);
+            Buffer.BlockCopy(newData, 0, joined, Data.Length, newData.Length);
+            Data = joined;
         }
     }
 }

@@ -37,7 +37,7 @@ namespace Sydalin.Share.Model
             OnCompleted?.Invoke(this);
         }
 
-        protected override void FileCompleted(string fileId)
+        protected override void FileCompleted(string filePath)
         {
         }
     }

@@ -37,7 +37,7 @@ namespace Sydalin.Share.Tools
             httpClient = new HttpClient();
             // The offline store reads its saved events while being built and hands them back
             // through OnBackupRequired for resending.
-            offlineAnalytic = new OfflineAnalytic((Func<List<Event>, Task>) OnBackupRequired);
+            offlineAnalytic = new OfflineAnalytic(OnBackupRequired);
         }
 
         public void OnboardingStep(int step)

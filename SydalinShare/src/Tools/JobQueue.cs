@@ -90,8 +90,6 @@ namespace Sydalin.Share.Tools
                 OnWorkStarted?.Invoke();
             }
 
-            IsWorking = true;
-            
             CurrentJob = jobs.Dequeue();
             // Delegate must be set before the first Enqueue, or this throws.
             Delegate(CurrentJob);

@@ -101,7 +101,7 @@ namespace Sydalin.Share.Tools
                     }
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
             }
         }
@@ -127,7 +127,7 @@ namespace Sydalin.Share.Tools
                     }
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
             }
         }

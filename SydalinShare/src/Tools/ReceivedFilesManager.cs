@@ -152,7 +152,7 @@ namespace Sydalin.Share.Tools
                     }
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
             }
         }
@@ -204,7 +204,7 @@ namespace Sydalin.Share.Tools
                     }
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
             }
         }
@@ -247,7 +247,7 @@ namespace Sydalin.Share.Tools
                     // is ignored and the rest go on.
                     File.Delete(s);
                 }
-                catch (Exception e)
+                catch (Exception)
                 {
                 }
             }
