@@ -53,8 +53,6 @@ namespace Sydalin.Share.Droid.Activities
 
             AppBarLayout appbar = FindViewById<AppBarLayout>(Resource.Id.appbar);
 
-            appbar.LayoutParameters = new RelativeLayout.LayoutParams(RelativeLayout.LayoutParams.MatchParent, RelativeLayout.LayoutParams.WrapContent);
-
             // App bar height is the status bar plus 64 dp, so the toolbar sits below the status
             // bar instead of under it.
             appbar.LayoutParameters = new RelativeLayout.LayoutParams(RelativeLayout.LayoutParams.MatchParent, ViewTools.GetStatusBarHeight(Android.App.Application.Context.Resources) + (int)ViewTools.ConvertToPx((int)Resources.DisplayMetrics.DensityDpi, 64));
@@ -73,31 +71,31 @@ namespace Sydalin.Share.Droid.Activities
 
             shareButton = FindViewById<AllignedButton>(Resource.Id.gallery_share);
             shareButton.Click += ShareButton_Click;
-            ((shareButton.LayoutParameters) as RelativeLayout.LayoutParams).SetMargins(0, 0, 0, ViewTools.GetNavigationBarHeight(Application.Context.Resources) + (int)ViewTools.ConvertToPx((int)Resources.DisplayMetrics.DensityDpi, 16));
+            (shareButton.LayoutParameters as RelativeLayout.LayoutParams).SetMargins(0, 0, 0, ViewTools.GetNavigationBarHeight(Application.Context.Resources) + (int)ViewTools.ConvertToPx((int)Resources.DisplayMetrics.DensityDpi, 16));
 
             selectButton = FindViewById<Button>(Resource.Id.gallery_select);
             selectButton.Click += SelectButton_Click;
 
             deleteButton = FindViewById<Button>(Resource.Id.gallery_delet);
             deleteButton.Click += DeleteButton_Click;
-            deleteButton.Visibility = Android.Views.ViewStates.Gone;
+            deleteButton.Visibility = ViewStates.Gone;
             deleteButton.Enabled = false;
 
             cancelButton = FindViewById<Button>(Resource.Id.gallery_cancel);
             cancelButton.Click += CancelButton_Click;
-            cancelButton.Visibility = Android.Views.ViewStates.Gone;
+            cancelButton.Visibility = ViewStates.Gone;
             cancelButton.Enabled = false;
 
             // The Select button only makes sense when at least one row exists.
             if (adapter.ItemCount == 0)
             {
-                noPhotos.Visibility = Android.Views.ViewStates.Visible;
-                selectButton.Visibility = Android.Views.ViewStates.Gone;
+                noPhotos.Visibility = ViewStates.Visible;
+                selectButton.Visibility = ViewStates.Gone;
                 selectButton.Enabled = false;
             }
             else
             {
-                noPhotos.Visibility = Android.Views.ViewStates.Gone;
+                noPhotos.Visibility = ViewStates.Gone;
             }
         }
 
@@ -106,15 +104,15 @@ namespace Sydalin.Share.Droid.Activities
             // A new adapter starts with empty selection and a zero ImageSize until the next global
             // layout or a later rebind sets it.
             adapter = new PhotosAdapter(LocalNetworkManager.Instance.ReceivedFilesManager);
-            adapter.OnFileSelectionChanged += Data_OnFileSelectionChanged;
-            adapter.OnFileSelectionRequest += Data_OnFileSelectionRequest;
+            adapter.OnFileSelectionChanged += Adapter_OnFileSelectionChanged;
+            adapter.OnFileSelectionRequest += Adapter_OnFileSelectionRequest;
 
             photos.SetAdapter(adapter);
 
-            GridLayoutManager glm = new GridLayoutManager(this, 3, GridLayoutManager.Vertical, false);
-            glm.SetSpanSizeLookup(new CustomSpanLookup(position => adapter.GetSpanCount(position)));
+            GridLayoutManager layoutManager = new GridLayoutManager(this, 3, GridLayoutManager.Vertical, false);
+            layoutManager.SetSpanSizeLookup(new CustomSpanLookup(position => adapter.GetSpanCount(position)));
 
-            photos.SetLayoutManager(glm);
+            photos.SetLayoutManager(layoutManager);
 
             photos.SetPadding((int)ViewTools.ConvertToPx((int)Resources.DisplayMetrics.DensityDpi, 16), (int)ViewTools.ConvertToPx((int)Resources.DisplayMetrics.DensityDpi, 16), (int)ViewTools.ConvertToPx((int)Resources.DisplayMetrics.DensityDpi, 16), ViewTools.GetNavigationBarHeight(Application.Context.Resources) + (int)ViewTools.ConvertToPx((int)Resources.DisplayMetrics.DensityDpi, 16));
         }
@@ -230,7 +228,7 @@ namespace Sydalin.Share.Droid.Activities
         }
 
 
-        private void Data_OnFileSelectionRequest(string path)
+        private void Adapter_OnFileSelectionRequest(string path)
         {
             // A long press adds the pressed file and switches the screen into selection mode.
             if (!adapter.SelectedFiles.Contains(path))
@@ -245,7 +243,7 @@ namespace Sydalin.Share.Droid.Activities
             }
         }
 
-        private void Data_OnFileSelectionChanged(string path, bool selected)
+        private void Adapter_OnFileSelectionChanged(string path, bool selected)
         {
             if (selected)
             {
@@ -266,11 +264,7 @@ namespace Sydalin.Share.Droid.Activities
             else
             {
                 // Removing a path that is not in the list just returns false.
-                try
-                {
-                    adapter.SelectedFiles.Remove(path);
-                }
-                catch { }
+                adapter.SelectedFiles.Remove(path);
             }
 
             // Deselecting the last file leaves selection mode, which also clears the list.
@@ -566,7 +560,6 @@ namespace Sydalin.Share.Droid.Activities
         {
             public string? Path { get; private set; }
 
-            readonly int offset = 10;
             readonly ImageView image;
             bool isSelected;
             bool isSelectionEnabled;

@@ -43,8 +43,7 @@ namespace Sydalin.Share.Droid.Activities
             var abort = FindViewById<MaterialButton>(Resource.Id.abort);
             abort.Click += Abort_Click;
 
-            // This local shadows the count field; the field is set from the transfer further down.
-            var count = FindViewById<TextView>(Resource.Id.count);
+            var countText = FindViewById<TextView>(Resource.Id.count);
             sent = FindViewById<TextView>(Resource.Id.sent);
             sent.ViewTreeObserver.AddOnGlobalLayoutListener(this);
             progressBar = FindViewById<Sydalin.Share.Droid.Views.ProgressBar>(Resource.Id.progressBar);
@@ -71,15 +70,15 @@ namespace Sydalin.Share.Droid.Activities
                 return;
             }
 
-            this.count = transfer.FileCount;
+            count = transfer.FileCount;
 
             transfer.OnProgress += OnProgress;
 
             switch (transfer)
             {
                 case SendingTransfer sendingTransfer:
-                    count.Text = GetString(Resource.String.loaderSendCount, transfer.FileCount);
-                    abort.Visibility = Android.Views.ViewStates.Visible;
+                    countText.Text = GetString(Resource.String.loaderSendCount, transfer.FileCount);
+                    abort.Visibility = ViewStates.Visible;
                     sendingTransfer.OnCompleted += Sending_Completed;
                     // Filled with 100 so the view is measured at its widest text; OnGlobalLayout
                     // then fixes that width and resets the text to 0.
@@ -87,9 +86,9 @@ namespace Sydalin.Share.Droid.Activities
                     icon.SetImageDrawable(GetDrawable(Resource.Drawable.outline_outbox_24));
                     break;
                 case ReceivingTransfer receivingTransfer:
-                    count.Text = GetString(Resource.String.loaderReceiveCount, transfer.FileCount);
+                    countText.Text = GetString(Resource.String.loaderReceiveCount, transfer.FileCount);
                     receivingTransfer.OnCompleted += Receiving_Completed;
-                    abort.Visibility = Android.Views.ViewStates.Gone;
+                    abort.Visibility = ViewStates.Gone;
                     sent.Text = GetString(Resource.String.loaderReceiveProgress, 100);
                     icon.SetImageDrawable(GetDrawable(Resource.Drawable.outline_inbox_24));
                     break;
@@ -196,11 +195,11 @@ namespace Sydalin.Share.Droid.Activities
             // text comes after it, the label is right-aligned; otherwise it is left-aligned.
             if (text.LastIndexOf("%") < text.Length - 1)
             {
-                sent.Gravity = Android.Views.GravityFlags.Right;
+                sent.Gravity = GravityFlags.Right;
             }
             else
             {
-                sent.Gravity = Android.Views.GravityFlags.Left;
+                sent.Gravity = GravityFlags.Left;
             }
 
             sent.Text = GetString(transfer is SendingTransfer ? Resource.String.loaderSendProgress : Resource.String.loaderReceiveProgress, 0);

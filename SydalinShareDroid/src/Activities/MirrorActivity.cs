@@ -41,7 +41,6 @@ namespace Sydalin.Share.Droid.Activities
             content.SetPadding(0, 0, 0, ViewTools.GetNavigationBarHeight(Resources) + (int)ViewTools.ConvertToPx((int)Resources.DisplayMetrics.DensityDpi, 16));
 
             var layout = FindViewById<AppBarLayout>(Resource.Id.appLayout);
-            layout.LayoutParameters = new RelativeLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.WrapContent);
             // The app bar height is the status bar height plus 64 dp, so the toolbar sits below
             // the status bar in edge-to-edge mode.
             layout.LayoutParameters = new RelativeLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewTools.GetStatusBarHeight(Resources) + (int)ViewTools.ConvertToPx((int)Resources.DisplayMetrics.DensityDpi, 64));

@@ -59,7 +59,7 @@ namespace Sydalin.Share.Droid.Activities
 
         private bool isTransfer;
 
-        private LayoutManager lm;
+        private LayoutManager layoutManager;
 
         protected override void OnCreate(Bundle savedInstanceState)
         {
@@ -87,12 +87,8 @@ namespace Sydalin.Share.Droid.Activities
 
             var header = FindViewById<AppBarLayout>(Resource.Id.appbar);
 
-            header.LayoutParameters = new RelativeLayout.LayoutParams(
-                ViewGroup.LayoutParams.MatchParent,
-                ViewGroup.LayoutParams.WrapContent);
-
             // The header height is set to the status bar height plus 64 dp, so the toolbar sits
-            // below the status bar. This replaces the wrap-content parameters set just above.
+            // below the status bar.
             header.LayoutParameters = new RelativeLayout.LayoutParams(
                 ViewGroup.LayoutParams.MatchParent,
                 ViewTools.GetStatusBarHeight(Resources) + (int)ViewTools.ConvertToPx((int)Resources.DisplayMetrics.DensityDpi, 64));
@@ -108,8 +104,8 @@ namespace Sydalin.Share.Droid.Activities
             adapter = new PhotosAdapter(Resources);
             photos.SetAdapter(adapter);
 
-            lm = new LayoutManager(this, LinearLayoutManager.Horizontal, false);
-            photos.SetLayoutManager(lm);
+            layoutManager = new LayoutManager(this, LinearLayoutManager.Horizontal, false);
+            photos.SetLayoutManager(layoutManager);
 
             new LinearSnapHelper().AttachToRecyclerView(photos);
 
@@ -141,9 +137,7 @@ namespace Sydalin.Share.Droid.Activities
                     selectedPhotos.Visibility = ViewStates.Gone;
                     deleteButton.Click += DeleteButton_Click;
 
-                    IEnumerable<string> files = Intent.GetStringArrayExtra(SelectedFiles).ToList();
-
-                    adapter.Photos.AddRange(files);
+                    adapter.Photos.AddRange(Intent.GetStringArrayExtra(SelectedFiles));
                     adapter.NotifyDataSetChanged();
                     SetupView();
                 }
@@ -257,7 +251,7 @@ namespace Sydalin.Share.Droid.Activities
             }
             else
             {
-                lm.ScrollEnabled = false;
+                layoutManager.ScrollEnabled = false;
             }
 
             // With zero photos, the button stays disabled and the progress bar stays visible.
@@ -353,7 +347,7 @@ namespace Sydalin.Share.Droid.Activities
                 this.resources = resources;
             }
 
-            public override int ItemCount => Photos.Count();
+            public override int ItemCount => Photos.Count;
 
             public override void OnBindViewHolder(RecyclerView.ViewHolder holder, int position)
             {

@@ -20,7 +20,7 @@ namespace Sydalin.Share.Droid.Activities
             
             // This screen only forwards to the connection screen and closes, so Back does not
             // return to it.
-            this.StartActivity(new Intent(this, typeof(ConnectActivity)));
+            StartActivity(new Intent(this, typeof(ConnectActivity)));
 
             Finish();
         }

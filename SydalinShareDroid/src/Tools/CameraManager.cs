@@ -21,18 +21,18 @@ namespace Sydalin.Share.Droid.Tools
         private readonly Context context;
         private readonly ILifecycleOwner lifeCycleOwner;
         private readonly PreviewView previewView;
-        private readonly IAnalyzer analizer;
+        private readonly IAnalyzer analyzer;
         IListenableFuture cameraProviderFuture;
         ICamera camera;
         ProcessCameraProvider processCameraProvider;
         IExecutorService analysisExecutor;
 
-        public CameraManager(Context context, ILifecycleOwner lifeCycleOwner, PreviewView previewView, IAnalyzer analizer)
+        public CameraManager(Context context, ILifecycleOwner lifeCycleOwner, PreviewView previewView, IAnalyzer analyzer)
         {
             this.context = context;
             this.lifeCycleOwner = lifeCycleOwner;
             this.previewView = previewView;
-            this.analizer = analizer;
+            this.analyzer = analyzer;
         }
 
         public void Start()
@@ -80,7 +80,7 @@ namespace Sydalin.Share.Droid.Tools
             // Analysis runs on its own single thread, so the result callback is not on the UI
             // thread.
             analysisExecutor = Executors.NewSingleThreadExecutor();
-            imageAnalysis.SetAnalyzer(analysisExecutor, analizer);
+            imageAnalysis.SetAnalyzer(analysisExecutor, analyzer);
 
             this.processCameraProvider = processCameraProvider;
             camera = processCameraProvider.BindToLifecycle(lifeCycleOwner, cameraSelector, imageAnalysis, preview);

@@ -138,10 +138,10 @@ namespace Sydalin.Share.Droid.Tools
             // separators from writing outside the cache folder; an empty id resolves to the folder
             // itself and is rejected by the length check.
             string cacheFolder = System.IO.Path.GetFullPath(GetPrivateCacheFolder(context));
-            string destinationFiel = System.IO.Path.GetFullPath(cacheFolder + id);
-            if (!destinationFiel.StartsWith(cacheFolder, StringComparison.Ordinal) || destinationFiel.Length <= cacheFolder.Length)
+            string destinationFile = System.IO.Path.GetFullPath(cacheFolder + id);
+            if (!destinationFile.StartsWith(cacheFolder, StringComparison.Ordinal) || destinationFile.Length <= cacheFolder.Length)
                 throw new System.IO.IOException("Invalid file name: " + id);
-            var destination = CreateFile(context, destinationFiel);
+            var destination = CreateFile(context, destinationFile);
             using (Stream to = context.ContentResolver.OpenOutputStream(destination))
             {
                 await stream.CopyToAsync(to);
@@ -172,7 +172,7 @@ namespace Sydalin.Share.Droid.Tools
             // FileProvider can serve them.
             if (path.StartsWith("demo"))
             {
-                var newPath = await StorageHelper.SaveToTemp(path, Guid.NewGuid().ToString(), activity);
+                var newPath = await SaveToTemp(path, Guid.NewGuid().ToString(), activity);
                 path = newPath.Path;
             }
 
@@ -191,17 +191,15 @@ namespace Sydalin.Share.Droid.Tools
 
         public static async Task SharePhoto(Activity activity, byte[] photoBitmap, string extension, bool withResult = false)
         {
-            Stream stream = null;
-
             var imageId = Guid.NewGuid().ToString();
             string path = GetPrivateCacheFolder(activity) + imageId + "." + extension;
 
-            using (stream = new FileStream(path, FileMode.Create, FileAccess.Write))
+            using (var stream = new FileStream(path, FileMode.Create, FileAccess.Write))
             {
                 await stream.WriteAsync(photoBitmap, 0, photoBitmap.Length);
             }
 
-            await StorageHelper.SharePhoto(activity, path, withResult);
+            await SharePhoto(activity, path, withResult);
         }
 
         public static async Task SharePhoto(Activity activity, string[] files, bool withResult = false)
@@ -215,7 +213,7 @@ namespace Sydalin.Share.Droid.Tools
 
                 if (file.StartsWith("demo"))
                 {
-                    var newPath = await StorageHelper.SaveToTemp(file, Guid.NewGuid().ToString(), activity);
+                    var newPath = await SaveToTemp(file, Guid.NewGuid().ToString(), activity);
                     path = newPath.Path;
                 }
 

@@ -19,16 +19,16 @@ namespace Sydalin.Share.Droid.Tools
         /// <summary>
         /// Android's baseline density is 160 dpi: 2dp at 320 dpi gives 4 px.
         /// </summary>
-        public static float ConvertToPx(float dencity, float dp)
+        public static float ConvertToPx(float density, float dp)
         {
-            float ldpi = 160F;
-            return dp * (dencity / ldpi);
+            float baselineDpi = 160F;
+            return dp * (density / baselineDpi);
         }
 
-        public static float ConvertToDp(float dencity, float px)
+        public static float ConvertToDp(float density, float px)
         {
-            float ldpi = 160F;
-            return px / (dencity / ldpi);
+            float baselineDpi = 160F;
+            return px / (density / baselineDpi);
         }
 
         /// <summary>
