@@ -26,7 +26,7 @@ namespace Sydalin.Share.Droid.Activities
         private Sydalin.Share.Droid.Views.ProgressBar progressBar;
         private TransferBase transfer;
         /// <summary>
-        /// Fraction from 0 to 1 as reported by the transfer; OnPause reports the send as finished
+        /// Fraction from 0 to 1 as reported by the transfer; OnDestroy reports the send as finished
         /// only when it equals exactly 1.
         /// </summary>
         private double progress = 0;
